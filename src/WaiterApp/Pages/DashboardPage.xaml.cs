@@ -85,7 +85,7 @@ public partial class DashboardPage : ContentPage
         lblHub.Text = SignalRService.Instance.IsConnected ? "● Live" : "● Offline";
         lblHub.TextColor = SignalRService.Instance.StatusDotColor;
         cvTables.ItemsSource = MasterCache.CachedTables
-            .OrderBy(t => t.IsRoom).ThenBy(t => t.Floor).ThenBy(t => t.TableId)
+            .OrderBy(t => t.IsRoom)
             .Select(t => new TableTile { Table = t, Running = _running.Contains((t.TableId, t.IsRoom)) })
             .ToList();
     }
