@@ -20,7 +20,8 @@ public static class Rig
     public static readonly string Url;
     public static readonly Host Host;
     public static readonly HttpClient Http = new();
-    static readonly StringWriter Log = new();
+    static readonly StringWriter Text = new();
+    static readonly TextWriter Log = TextWriter.Synchronized(Text);   // the host's screen, toasts and vibrations
 
     static Rig()
     {
@@ -41,11 +42,19 @@ public static class Rig
             try { Http.GetAsync(Url + "/api/master/1001/room.json").Result.EnsureSuccessStatusCode(); break; }
             catch { Thread.Sleep(200); }
         }
+        Console.SetOut(Log);
         Host = Host.Start(Path.Combine(Dir, "device.json"), Log);
         Host.Settle();
     }
 
-    public static string Output { get { lock (Log) return Log.ToString(); } }
+    public static string Output { get { lock (Log) return Text.ToString(); } }
+
+    /// <summary>The last dialog printed.</summary>
+    public static string Dialog() => Output.Split('\n').Last(l => l.StartsWith("[alert]") || l.StartsWith("[choose]"));
+
+    /// <summary>The number of the row of the current list that holds the text.</summary>
+    public static int RowOf(string text) =>
+        int.Parse(Show().Split('\n').First(l => l.Contains(text)).Split('.')[0].TrimStart('│', ' '));
 
     /// <summary>The device as after an activation (or fresh), started again from the splash.</summary>
     public static string StartAt(string page, bool licence = true, string licNo = "1001")
