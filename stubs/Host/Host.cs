@@ -1,6 +1,6 @@
 // Stand-in for Android and its screen: it starts the real app through MauiProgram.CreateMauiApp()
 // and App's window, gives the window, its Shell and each page a handler without a platform view,
-// prints every screen the app shows as text and takes typed commands (README: "The host").
+// prints every screen the app shows as text and takes typed commands (README: "Try it").
 using System.Reflection;
 using System.Text;
 using Microsoft.Extensions.DependencyInjection;

@@ -1,5 +1,5 @@
 // The host stand-in's start: the device's preferences file ($WAITER_DEVICE, else
-// device/preferences.json), then one command a line from standard input (README: "The host").
+// device/preferences.json), then one command a line from standard input (README: "Try it").
 using WaiterHost;
 
 var prefs = Environment.GetEnvironmentVariable("WAITER_DEVICE") is { Length: > 0 } path
