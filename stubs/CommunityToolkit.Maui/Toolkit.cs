@@ -20,10 +20,9 @@ namespace CommunityToolkit.Maui.Alerts
     public class Toast
     {
         public string Text { get; private init; } = "";
-        public ToastDuration Duration { get; private init; }
 
         public static Toast Make(string message, ToastDuration duration = ToastDuration.Short, double textSize = 14)
-            => new() { Text = message, Duration = duration };
+            => new() { Text = message };
 
         public Task Show(CancellationToken token = default)
         {
