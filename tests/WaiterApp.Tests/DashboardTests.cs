@@ -38,17 +38,24 @@ public class DashboardTests
         }
     }
 
-    [Fact]
-    public void New_start_without_the_server_shows_the_cached_tables_offline()
+    /// <summary>stubs/Host started as a user starts it, on the signed-in device pointed at url.</summary>
+    static Process StartHost(string url, string? data = null)
     {
-        Rig.SignIn();
-        var device = Path.Combine(Rig.Dir, "offline.json");
-        File.WriteAllText(device, File.ReadAllText(Path.Combine(Rig.Dir, "device.json")).Replace(Rig.Url, "http://127.0.0.1:9"));
+        var device = Path.Combine(Rig.Dir, "second.json");
+        File.WriteAllText(device, File.ReadAllText(Path.Combine(Rig.Dir, "device.json")).Replace(Rig.Url, url));
         var hostDll = Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "WaiterApp.Tests"), Path.Combine("stubs", "Host")), "Host.dll");
         var start = new ProcessStartInfo("dotnet", hostDll)
             { RedirectStandardInput = true, RedirectStandardOutput = true };
         start.Environment["WAITER_DEVICE"] = device;
-        var host = Process.Start(start)!;
+        if (data != null) start.Environment["XDG_DATA_HOME"] = data;
+        return Process.Start(start)!;
+    }
+
+    [Fact]
+    public void New_start_without_the_server_shows_the_cached_tables_offline()
+    {
+        Rig.SignIn();
+        var host = StartHost("http://127.0.0.1:9");
         host.StandardInput.Write("wait 6\nshow\nquit\n");
         var screen = host.StandardOutput.ReadToEnd();
         host.WaitForExit();
@@ -57,9 +64,30 @@ public class DashboardTests
     }
 
     [Fact]
+    public void First_start_without_the_server_loads_the_tables_once_it_answers()
+    {
+        Rig.SignIn();
+        var url = Rig.FreeUrl();
+        var host = StartHost(url, Path.Combine(Rig.Dir, "fresh"));
+        host.StandardInput.WriteLine("wait 4\nshow");
+        var screen = "";
+        for (var shown = 0; shown < 2; shown += host.StandardOutput.ReadLine()!.Contains("─ DashboardPage") ? 1 : 0) { }
+        while (!screen.EndsWith("└─")) screen += host.StandardOutput.ReadLine();
+        Assert.DoesNotContain("Room | 101", screen);
+        host.StandardInput.WriteLine("tap btnRefresh");
+        Thread.Sleep(2000);
+        Rig.StartServer(url);
+        host.StandardInput.Write("wait 3\ntap btnActiveKots\nback\nwait 4\nshow\nquit\n");
+        screen = host.StandardOutput.ReadToEnd();
+        host.WaitForExit();
+        Assert.Contains("4. Room | 101 | Free", screen[screen.LastIndexOf("─ DashboardPage")..]);
+    }
+
+    [Fact]
     public void Logout_stops_the_hub_and_clears_the_session()
     {
-        Assert.Contains("● Live", Rig.SignIn());
+        Rig.SignIn();
+        Rig.Until("● Live");
         Rig.Run("tap btnLogout");
         Rig.Until("─ LoginPage");
         Assert.False(SignalRService.Instance.IsConnected);

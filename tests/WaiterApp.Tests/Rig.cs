@@ -31,12 +31,8 @@ public static class Rig
         foreach (var f in Directory.GetFiles(sample)) File.Copy(f, Path.Combine(Masters, "1001", Path.GetFileName(f)));
         Directory.CreateDirectory(Path.Combine(Masters, "2002"));   // a licence with no employee.json
 
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        Url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}";
-        listener.Stop();
-        var server = Assembly.Load("Server").EntryPoint!;
-        new Thread(() => server.Invoke(null, [new[] { "--urls", Url, "--data", Masters }])) { IsBackground = true }.Start();
+        Url = FreeUrl();
+        StartServer(Url);
         for (var i = 0; i < 100; i++)
         {
             try { Http.GetAsync(Url + "/api/master/1001/room.json").Result.EnsureSuccessStatusCode(); break; }
@@ -45,6 +41,22 @@ public static class Rig
         Console.SetOut(Log);
         Host = Host.Start(Path.Combine(Dir, "device.json"), Log);
         Host.Settle();
+    }
+
+    public static string FreeUrl()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}";
+        listener.Stop();
+        return url;
+    }
+
+    /// <summary>A stubs/Server in this process, serving the masters.</summary>
+    public static void StartServer(string url)
+    {
+        var server = Assembly.Load("Server").EntryPoint!;
+        new Thread(() => server.Invoke(null, [new[] { "--urls", url, "--data", Masters }])) { IsBackground = true }.Start();
     }
 
     public static string Output { get { lock (Log) return Text.ToString(); } }

@@ -56,6 +56,8 @@ public static class MasterCache
             CachedTables = await _db.GetTableMastersAsync();
             IsReady = true;
             DataChanged?.Invoke();
+            // Nothing came from the server, so the next call tries the load again
+            if (await _db.GroupCountAsync() == 0) _initTask = null;
         }
     }
 
@@ -66,8 +68,8 @@ public static class MasterCache
         CachedTables = await _db.GetTableMastersAsync();
         IsReady = true;
         // Marks init as done so a later InitAsync does not start another load after an explicit
-        // refresh.
-        _initTask = Task.CompletedTask;
+        // refresh that loaded the masters.
+        if (await _db.GroupCountAsync() > 0) _initTask = Task.CompletedTask;
         DataChanged?.Invoke();
     }
 
