@@ -4,7 +4,7 @@ using WaiterApp.Services;
 
 namespace WaiterApp.Tests;
 
-// Issue 4: the master cache, the dashboard and logout.
+// The master cache, the dashboard and logout.
 public class DashboardTests
 {
     static async Task<(int groups, int batches)> Counts()

@@ -2,7 +2,7 @@ using WaiterApp.Services;
 
 namespace WaiterApp.Tests;
 
-// Issue 6: KOT lists, the detail with the kitchen's notices, the bill and settling.
+// KOT lists, the detail with the kitchen's notices, the bill and settling.
 public class KotTests
 {
     static async Task<int> Kot(int tableId, params (int id, string name, int qty, double rate)[] items)

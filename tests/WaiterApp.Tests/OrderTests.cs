@@ -6,7 +6,7 @@ using WaiterApp.Services;
 
 namespace WaiterApp.Tests;
 
-// Issue 5: taking an order, KOT posting and the offline queue.
+// Taking an order, KOT posting and the offline queue.
 public class OrderTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using WaiterApp.Services;
 
 namespace WaiterApp.Tests;
 
-// Issue 2 (routing from the splash) and issue 3 (licence, sign-in, change setup).
+// Routing from the splash, the licence, sign-in and change setup.
 public class StartTests
 {
     [Fact]
