@@ -16,9 +16,8 @@ public class ItemRow : INotifyPropertyChanged
     {
         get
         {
-            double p = BasePrice;
             // A zero or negative price shows no chip.
-            return p > 0 ? $"₹{p:N0}" : "";
+            return BasePrice > 0 ? $"₹{BasePrice:N0}" : "";
         }
     }
 

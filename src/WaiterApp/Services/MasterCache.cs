@@ -39,8 +39,7 @@ public static class MasterCache
         if (!_dbReady) { await _db.InitAsync(); _dbReady = true; }
         // Only the group count decides between serving the cache and waiting for the server. Items
         // or tables alone do not count.
-        int count = await _db.GroupCountAsync();
-        if (count > 0)
+        if (await _db.GroupCountAsync() > 0)
         {
             // SQLite has data — load instantly, no API call
             CachedTables = await _db.GetTableMastersAsync();
