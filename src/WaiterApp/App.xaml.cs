@@ -6,7 +6,7 @@ namespace WaiterApp {
     using Microsoft.Maui.Controls;
     using Microsoft.Maui.Devices;
     
-    public partial class App : global::Microsoft.Maui.Controls.Application {
+    public partial class App : Application {
         
         public App() {
             this.InitializeComponent();
@@ -29,8 +29,8 @@ namespace WaiterApp {
         /// <summary>
         /// Every window opens on AppShell.
         /// </summary>
-        protected override global::Microsoft.Maui.Controls.Window CreateWindow(global::Microsoft.Maui.IActivationState? activationState) {
-            return new global::Microsoft.Maui.Controls.Window(new AppShell());
+        protected override Window CreateWindow(IActivationState? activationState) {
+            return new Window(new AppShell());
         }
     }
 }
